@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Holoville.HOTween
 {
-    public enum PathType { Linear, Curved }
+    public enum PathType { Curved }
 }
 
 namespace SWS
@@ -16,7 +16,7 @@ namespace SWS
 
     public class splineMove : MonoBehaviour
     {
-        public enum OrientToPathType { none, to3D }
+        public enum OrientToPathType { to3D }
 
         public PathManager pathContainer;
         public Holoville.HOTween.PathType pathType;

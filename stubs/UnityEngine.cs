@@ -189,9 +189,10 @@ namespace UnityEngine
 
         public static GameObject FindWithTag(string tag) => Engine.all.FirstOrDefault(g => g.Live && g.tag == tag);
 
-        /// <summary>Calls the method on every script of this object; a coroutine is started.</summary>
+        /// <summary>Calls the method on every script of this active object; a coroutine is started.</summary>
         public void SendMessage(string methodName, object value = null)
         {
+            if (!Live) return;
             bool received = false;
             foreach (var b in comps.OfType<MonoBehaviour>().ToArray())
             {
@@ -356,8 +357,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
-        public static void InitState(int seed) => rng = new System.Random(seed);
+        static readonly System.Random rng = new System.Random();
         /// <summary>The maximum is excluded.</summary>
         public static int Range(int min, int max) => rng.Next(min, max);
         /// <summary>The maximum is included.</summary>

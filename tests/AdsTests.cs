@@ -67,11 +67,13 @@ public class AdsTests
     [InlineData("heyzap", "incentivized_result_incomplete", "VideoSkipped", 0)]
     [InlineData("heyzap", "fetched_failed", "VideoFailure", 0)]
     [InlineData("heyzap", "unavailable", "VideoNotAvailable", 0)]
+    [InlineData("random", "", "VideoCompleted", 100)]
     public void ARewardedVideoOpensThePopupForItsResult(string service, string result, string popup, int cash)
     {
         Play.Start();
         var ads = AllAds.Instance;
-        if (service == "unity")
+        if (service == "random") ads.RandomIncentivizedAdsShow();
+        else if (service == "unity")
         {
             Advertisement.viewer = Enum.Parse<ShowResult>(result);
             ads.showUnityAdRewarded();
@@ -89,16 +91,6 @@ public class AdsTests
         GameObject.Find(popup)?.SendMessage("OnButton");
         GameObject.Find(popup)?.SendMessage("OnButton");
         Assert.Equal(cash, PlayerPrefs.GetInt("Cash"));
-    }
-
-    [Fact]
-    public void RandomRewardedVideoPays()
-    {
-        Play.Start();
-        AllAds.Instance.RandomIncentivizedAdsShow();
-        Engine.Run(0.1f);
-        GameObject.Find("VideoCompleted").SendMessage("OnButton");
-        Assert.Equal(100, PlayerPrefs.GetInt("Cash"));
     }
 
     [Theory]
