@@ -29,7 +29,7 @@ public class AllAds : MonoBehaviour
             // instance is destroyed.
             if (_instance == null)
             {
-                _instance = FindObjectOfType(typeof(AllAds)) as AllAds;
+                _instance = FindObjectOfType<AllAds>();
             }
             return _instance;
         }
@@ -59,7 +59,7 @@ public class AllAds : MonoBehaviour
         HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS); // Load HeyzApp Ads
         HeyzappFetch();
         // Tracking codes and app identity have to be assigned before StartSession.
-        GA = FindObjectOfType<GoogleAnalyticsV4> () as GoogleAnalyticsV4;
+        GA = FindObjectOfType<GoogleAnalyticsV4> ();
         if (GA != null)
         {
             GA.androidTrackingCode = GA.otherTrackingCode = GA.IOSTrackingCode = "YOUR_GA_TRACKING_ID";

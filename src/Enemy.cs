@@ -68,8 +68,8 @@ public class Enemy : MonoBehaviour {
 
 		// Added to the Inspector values, so at LevelNo 0 this adds 50 score and 5 bonus, and at
 		// LevelNo 2 it adds 150 and 15.
-		Score += Mathf.FloorToInt (50 * (EC.LevelNo + 1));
-		Bonus += Mathf.FloorToInt (5 * (EC.LevelNo + 1));
+		Score += 50 * (EC.LevelNo + 1);
+		Bonus += 5 * (EC.LevelNo + 1);
 
 		// Needs the child path Health/HealthBox/H, and the scene must have "SceneController" and
 		// "FPS Player", or Start throws.

@@ -55,7 +55,7 @@ public class Enemy_Controller : MonoBehaviour
 
 	void Awake()
 	{
-		GPC = FindObjectOfType(typeof(GamePlayController)) as GamePlayController;
+		GPC = FindObjectOfType<GamePlayController> ();
 
 		//Checking LevelNo
 		switch (PlayerPrefs.GetString("GPSeries","Primary")) {
@@ -88,8 +88,8 @@ public class Enemy_Controller : MonoBehaviour
 		// The headshot count starts from zero each level.
 		PlayerPrefs.SetInt("HeadShots",0);
 
-		FPS = FindObjectOfType (typeof(FPSPlayer)) as FPSPlayer;
-		LLF = FindObjectOfType (typeof(LevelLoadFade)) as LevelLoadFade;
+		FPS = FindObjectOfType<FPSPlayer> ();
+		LLF = FindObjectOfType<LevelLoadFade> ();
 		// Counts every enemy in the level, not just the first wave.
 		No_OfEnemies = Level [LevelNo].Enemy.Length;
 		LevelEnemySpawner (Level [LevelNo].Waves [Wave_No]);

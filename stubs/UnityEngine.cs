@@ -350,7 +350,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
     }
 
