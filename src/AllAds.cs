@@ -192,8 +192,7 @@ public class AllAds : MonoBehaviour
                 if (result.ToString() == "Finished")
                 {
                     var gb = FindObjectOfType<GameController>();
-                    var _popup = gb.popup;
-                    var go = Instantiate(_popup);
+                    var go = Instantiate(gb.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE",
                         "addreward");
                     go.name = "VideoCompleted";
@@ -202,8 +201,7 @@ public class AllAds : MonoBehaviour
                 if (result.ToString() == "Skipped")
                 {
                     var gd = FindObjectOfType<GameController>();
-                    var _popup = gd.popup;
-                    var go = Instantiate(_popup);
+                    var go = Instantiate(gd.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
                     go.name = "VideoSkipped";
                     go.gameObject.transform.SetParent(gd.gameObject.transform, false);
@@ -211,8 +209,7 @@ public class AllAds : MonoBehaviour
                 if (result.ToString() == "Failed")
                 {
                     var gd = FindObjectOfType<GameController>();
-                    var _popup = gd.popup;
-                    var go = Instantiate(_popup);
+                    var go = Instantiate(gd.popup);
                     go.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!",
                         "CONTINUE", "ok");
                     go.name = "VideoFailure";
@@ -256,8 +253,7 @@ public class AllAds : MonoBehaviour
                 if (adState.Equals("fetched_failed"))
                 {
                     var gb = FindObjectOfType<GameController>();
-                    var _popup = gb.popup;
-                    var go = Instantiate(_popup);
+                    var go = Instantiate(gb.popup);
                     go.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!",
                         "CONTINUE", "ok");
                     go.name = "VideoFailure";
@@ -266,8 +262,7 @@ public class AllAds : MonoBehaviour
                 if (adState.Equals("incentivized_result_complete"))
                 {
                     var gb = FindObjectOfType<GameController>();
-                    var _popup = gb.popup;
-                    var go = Instantiate(_popup);
+                    var go = Instantiate(gb.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE",
                         "addreward");
                     go.name = "VideoCompleted";
@@ -277,8 +272,7 @@ public class AllAds : MonoBehaviour
                 if (adState.Equals("incentivized_result_incomplete"))
                 {
                     var gb = FindObjectOfType<GameController>();
-                    var _popup = gb.popup;
-                    var go = Instantiate(_popup);
+                    var go = Instantiate(gb.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
                     go.name = "VideoSkipped";
                     go.gameObject.transform.SetParent(gb.gameObject.transform, false);
@@ -290,8 +284,7 @@ public class AllAds : MonoBehaviour
         {
             // With no ad ready, the player gets an "unavailable" popup instead of a failure popup.
             var gb = FindObjectOfType<GameController>();
-            var _popup = gb.popup;
-            var go = Instantiate(_popup);
+            var go = Instantiate(gb.popup);
             go.GetComponent<PopUp>().setPopUp("Video Unavailable", "Check your internet connection or Try again later.",
                 "OK", "ok");
             go.name = "VideoNotAvailable";
@@ -314,20 +307,17 @@ public class AllAds : MonoBehaviour
             {
                 if (adState.Equals("fetched_failed"))
                 {
-                    var gb = FindObjectOfType<GameUp>();
-                    gb.doubleReward("failed");
+                    FindObjectOfType<GameUp>().doubleReward("failed");
                 }
 
                 if (adState.Equals("incentivized_result_complete"))
                 {
-                    var gb = FindObjectOfType<GameUp>();
-                    gb.doubleReward("completed");
+                    FindObjectOfType<GameUp>().doubleReward("completed");
                 }
 
                 if (adState.Equals("incentivized_result_incomplete"))
                 {
-                    var gb = FindObjectOfType<GameUp>();
-                    gb.doubleReward("incomplete");
+                    FindObjectOfType<GameUp>().doubleReward("incomplete");
                 }
             });
             HZIncentivizedAd.setDisplayListener(listener);
@@ -335,8 +325,7 @@ public class AllAds : MonoBehaviour
         else
         {
             // An ad that is not available is reported the same way as a failed fetch.
-            var gb = FindObjectOfType<GameUp>();
-            gb.doubleReward("failed");
+            FindObjectOfType<GameUp>().doubleReward("failed");
         }
         HZIncentivizedAd.fetch();
     }

@@ -105,8 +105,7 @@ public class Enemy_Controller : MonoBehaviour
 				Level [LevelNo].Passengers [i].SetActive (true);
 
 				// The integer range excludes 3, so this gives 0, 1 or 2.
-				int tempnum = Random.Range (0, 3);
-				Level [LevelNo].Passengers [i].GetComponent<Animator> ().SetInteger ("P_Animation", tempnum);
+				Level [LevelNo].Passengers [i].GetComponent<Animator> ().SetInteger ("P_Animation", Random.Range (0, 3));
 
 			}
 		

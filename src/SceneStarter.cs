@@ -71,8 +71,7 @@ public class SceneStarter : MonoBehaviour
             {
                 // Using deltaTime as t closes a fraction of the remaining gap each frame. At 60
                 // fps, going from 30 to 80, the first step gives about 30 + 50 × 0.0167 ≈ 30.8.
-                float FOV = Mathf.Lerp(GetComponent<Camera>().fieldOfView, CameraFOVatEnd, Time.deltaTime);
-                GetComponent<Camera>().fieldOfView = FOV;
+                GetComponent<Camera>().fieldOfView = Mathf.Lerp(GetComponent<Camera>().fieldOfView, CameraFOVatEnd, Time.deltaTime);
             }
 
         }
@@ -144,8 +143,7 @@ public class SceneStarter : MonoBehaviour
         // must exist.
         if (target == null)
         {
-            GameObject o = GameObject.FindWithTag(tag);
-            target = o.transform;
+            target = GameObject.FindWithTag(tag).transform;
         }
         canStart = true;
         // Stops the previous message's coroutine so two messages never append into the same text.
