@@ -93,11 +93,11 @@ public class SceneStarter : MonoBehaviour
 
 
             transform.RotateAround(target.position, Vector3.up, rotationSpeed * Time.deltaTime);
-            float wantedHeight = transform.position.y;
-            float currentHeight = target.position.y + height;
+            float currentHeight = transform.position.y;
+            float wantedHeight = target.position.y + height;
             // This eases toward target height + height. With heightDampSpeed 5 at 60 fps, it
             // covers about 8% of the gap per frame.
-            wantedHeight = Mathf.Lerp(wantedHeight, currentHeight, heightDampSpeed * Time.deltaTime);
+            currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDampSpeed * Time.deltaTime);
             // The camera is only pulled inward when it is farther than distance. It is never
             // pushed back out.
             if (distance < Vector3.Distance(transform.position, target.position))
@@ -105,16 +105,16 @@ public class SceneStarter : MonoBehaviour
                 transform.position = Vector3.Lerp(transform.position, target.position, moveSpeed * Time.deltaTime);
             }
             // The eased height replaces y after the Lerp, so the approach only affects x and z.
-            transform.position = new Vector3(transform.position.x, wantedHeight, transform.position.z);
+            transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
             transform.LookAt(target.position);
 
 
         }
         else if (Motion == movements.FollowTarget)
         {
-            float wantedHeight = transform.position.y;
-            float currentHeight = target.position.y + height;
-            wantedHeight = Mathf.Lerp(wantedHeight, currentHeight, heightDampSpeed * Time.deltaTime);
+            float currentHeight = transform.position.y;
+            float wantedHeight = target.position.y + height;
+            currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDampSpeed * Time.deltaTime);
             if (distance < Vector3.Distance(transform.position, target.position))
             {
                 transform.position = Vector3.Lerp(transform.position, target.position, moveSpeed * Time.deltaTime);
@@ -125,7 +125,7 @@ public class SceneStarter : MonoBehaviour
                 // Inspector value.
                 moveSpeed = 0.5f;
             }
-            transform.position = new Vector3(transform.position.x, wantedHeight, transform.position.z);
+            transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
             transform.LookAt(target.position);
         }
 
