@@ -21,19 +21,19 @@ public class Enemy : MonoBehaviour {
 	bool LeftCheck;
 	bool RightCheck;
 	bool FirstTimeCheck;
-	bool FCheck;
-	bool BCheck;
+	bool ForwardCheck;
+	bool BackwardCheck;
 	bool FireCheck;
 
 	public string Cover;
 	public bool Movement;
 	public bool Roll;
-	int V;
+	int Hide_Value;
 	int Firing_T;
 	public int Hide_Type;
 
 	float Health = 50;
-	float HitValue_Movemnt = 1f;
+	float Move_Speed = 1f;
 
 	public GameObject Player;
 	public GameObject Muzzle;
@@ -117,24 +117,24 @@ public class Enemy : MonoBehaviour {
 
 		if (LeftCheck) {
 			if (Enemy_Enim.GetInteger ("Hide") != 2) { Anim_Check_Count ("Hide", true, 2); }
-			this.gameObject.transform.Translate (Vector3.left * Time.deltaTime * HitValue_Movemnt);
+			this.gameObject.transform.Translate (Vector3.left * Time.deltaTime * Move_Speed);
 		}
 		if (RightCheck) {
 			if (Enemy_Enim.GetInteger ("Hide") != 2) { Anim_Check_Count ("Hide", true, 2); }
-			this.gameObject.transform.Translate (Vector3.right * Time.deltaTime * HitValue_Movemnt);
+			this.gameObject.transform.Translate (Vector3.right * Time.deltaTime * Move_Speed);
 		}
 
-		if (FCheck) {
+		if (ForwardCheck) {
 			if (!Enemy_Enim.GetBool ("Run_Fwd")) {
 				Anim_Check ("Run_Fwd", true);
 			}
-			this.gameObject.transform.Translate (Vector3.forward * Time.deltaTime * HitValue_Movemnt); 
+			this.gameObject.transform.Translate (Vector3.forward * Time.deltaTime * Move_Speed); 
 		}
-		if (BCheck) {
+		if (BackwardCheck) {
 			if (!Enemy_Enim.GetBool ("Run_Back")) {
 				Anim_Check ("Run_Back", false);
 			}
-			this.gameObject.transform.Translate (Vector3.back * Time.deltaTime * HitValue_Movemnt);
+			this.gameObject.transform.Translate (Vector3.back * Time.deltaTime * Move_Speed);
 		}
 	}
 
@@ -178,15 +178,15 @@ public class Enemy : MonoBehaviour {
 						LeftCheck = true;
 						break;
 					case ("Forward"):
-						V = 3;
-						FCheck = true;
-						HitValue_Movemnt = 0.5f;
+						Hide_Value = 3;
+						ForwardCheck = true;
+						Move_Speed = 0.5f;
 						Anim_Check ("Run_Fwd", true);
 						break;
 					case ("Backward"):
-						V = 4;
-						BCheck = true;
-						HitValue_Movemnt = 0.5f;
+						Hide_Value = 4;
+						BackwardCheck = true;
+						Move_Speed = 0.5f;
 						Anim_Check ("Run_Back", true);
 						break;
 				}
@@ -232,7 +232,7 @@ public class Enemy : MonoBehaviour {
 	{
 		float t = Random.Range (0.5f, 1f);
 		yield return new WaitForSeconds (t);
-		stop_M ();
+		Stop_LeftRight ();
 		Anim_Check_Count ("Hide", true, 1);
 		Muzzle.SetActive (false);
 
@@ -253,22 +253,22 @@ public class Enemy : MonoBehaviour {
 				// Forward and Backward covers swap after each move, so the enemy goes back and
 				// forth between bursts.
 				Cover = "Backward";
-				FCheck = false;
+				ForwardCheck = false;
 				break;
 			case ("Backward"):
 				yield return new WaitForSeconds (1);
 				Anim_Check ("Run_Back", false);
 				Cover = "Forward";
-				BCheck = false;
+				BackwardCheck = false;
 				break;
 		}
 
 		yield return new WaitForSeconds (t);
-		stop_M ();
+		Stop_LeftRight ();
 		Anim_Check_Count ("Hide", true, 5);
 		Call_Fire ();
 	}
-	void stop_M ()
+	void Stop_LeftRight ()
 	{
 		LeftCheck = false;
 		RightCheck = false;
@@ -281,7 +281,7 @@ public class Enemy : MonoBehaviour {
 				Anim_Check ("Idle2", true);
 				break;
 			case (AttackingState.Hide):
-				Anim_Check_Count ("Hide", true, V);
+				Anim_Check_Count ("Hide", true, Hide_Value);
 				break;
 			case (AttackingState.Crouch):
 				Anim_Check ("Crouch", true);
@@ -331,7 +331,7 @@ public class Enemy : MonoBehaviour {
 			HealthBar.enabled = true;
 			HealthBox.SetActive (true);
 			Health -= Damage;
-			HitValue_Movemnt = 0.25f;
+			Move_Speed = 0.25f;
 			// The bar drops by a fixed fifth per hit, whatever the Damage, so it empties after
 			// five hits.
 			HealthBar.fillAmount -= 0.2f;
