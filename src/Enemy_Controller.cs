@@ -30,10 +30,10 @@ public class Enemy_Controller : MonoBehaviour
 	private int SE;
 	private int ME;
 	private int EnemyStart_Anim;
-	private int NoOfEnemy ;
+	private int Spawned_Enemies ;
 	private int Wave_No;
 	private int Remaining_Enemies;
-	private int PP;
+	private int Position_No;
 	private bool ChangePos;
 	private bool G_O;
 
@@ -123,10 +123,10 @@ public class Enemy_Controller : MonoBehaviour
 	{
 		if (ChangePos) {
 			
-			Player.transform.position = Vector3.MoveTowards (Player.transform.position, Level[LevelNo].Player_Positions[PP].transform.position, 3 * Time.deltaTime);
+			Player.transform.position = Vector3.MoveTowards (Player.transform.position, Level[LevelNo].Player_Positions[Position_No].transform.position, 3 * Time.deltaTime);
 
 			// The move stops within 1 unit of the target, not exactly on it.
-			if (Vector3.Distance (Player.transform.position, Level[LevelNo].Player_Positions[PP].transform.position) <= 1) {
+			if (Vector3.Distance (Player.transform.position, Level[LevelNo].Player_Positions[Position_No].transform.position) <= 1) {
 				
 				ChangePos = false;
 
@@ -162,10 +162,10 @@ public class Enemy_Controller : MonoBehaviour
 	
 		for (int I = 0; I <= Enemy_Num-1; I++) {
 
-			// NoOfEnemy runs on across waves, so each wave takes the next Enemy entries after the
+			// Spawned_Enemies runs on across waves, so each wave takes the next Enemy entries after the
 			// last wave's. The Waves counts for a level must add up to no more than Enemy.Length,
 			// and Paths must line up with Enemy by index.
-			GameObject Current_Enemy = Level[LevelNo].Enemy[NoOfEnemy];
+			GameObject Current_Enemy = Level[LevelNo].Enemy[Spawned_Enemies];
 			//Enemy Spawn 
 			Current_Enemy.SetActive(true);
 			Current_Enemy.tag = "Enemy";
@@ -174,11 +174,11 @@ public class Enemy_Controller : MonoBehaviour
 
 
 			//Check of path avaliablity
-			if (Level[LevelNo].Paths[NoOfEnemy] != null) {
+			if (Level[LevelNo].Paths[Spawned_Enemies] != null) {
 				
 				Current_Enemy.AddComponent<SWS.splineMove> ();
-				Current_Enemy.GetComponent<SWS.splineMove> ().pathContainer = Level [LevelNo].Paths [NoOfEnemy];
-				DefineMovement_EnemyBehaviour(Level[LevelNo].Enemy[NoOfEnemy]);
+				Current_Enemy.GetComponent<SWS.splineMove> ().pathContainer = Level [LevelNo].Paths [Spawned_Enemies];
+				DefineMovement_EnemyBehaviour(Level[LevelNo].Enemy[Spawned_Enemies]);
 
 			} else {
 				EnemyStart_Anim = Random.Range (0, 2);
@@ -200,7 +200,7 @@ public class Enemy_Controller : MonoBehaviour
 			}
 
 
-			NoOfEnemy++;
+			Spawned_Enemies++;
 
 			//No of Enemy in Wave
 			Remaining_Enemies++;
@@ -210,7 +210,7 @@ public class Enemy_Controller : MonoBehaviour
 
 
 		// Wave_No is raised only after spawning, so from here on it holds the index of the next
-		// wave. After the first wave dies it is 1, which picks PP = 0.
+		// wave. After the first wave dies it is 1, which picks Position_No = 0.
 		Wave_No++;
 
 
@@ -249,13 +249,13 @@ public class Enemy_Controller : MonoBehaviour
 
                             case 1:
 
-                                PP = 0;
+                                Position_No = 0;
                                 StartCoroutine(Move_Player());
                                 return;
 
                             case 2:
 
-                                PP = 1;
+                                Position_No = 1;
                                 StartCoroutine(Move_Player());
                                 return;
 
@@ -269,13 +269,13 @@ public class Enemy_Controller : MonoBehaviour
 
 					case 2:
 
-						PP = 0;
+						Position_No = 0;
 						StartCoroutine (Move_Player ());
 						return;
 
 					case 3:
 
-						PP = 1;
+						Position_No = 1;
 						StartCoroutine (Move_Player ());
 						return;
 					}
@@ -298,25 +298,25 @@ public class Enemy_Controller : MonoBehaviour
 
 					case 1:
 
-						PP = 0;
+						Position_No = 0;
 						StartCoroutine (Move_Player ());
 						return;
 
 					case 2:
 
-						PP = 1;
+						Position_No = 1;
 						StartCoroutine (Move_Player ());
 						return;
 
 					case 3:
 
-						PP = 2;
+						Position_No = 2;
 						StartCoroutine (Move_Player ());
 						return;
 
 					case 4:
 
-						PP = 3;
+						Position_No = 3;
 						StartCoroutine (Move_Player ());
 						return;
 					}
