@@ -191,29 +191,29 @@ public class AllAds : MonoBehaviour
             {
                 if (result.ToString() == "Finished")
                 {
-                    var gb = FindObjectOfType<GameController>();
-                    var go = Instantiate(gb.popup);
+                    var controller = FindObjectOfType<GameController>();
+                    var go = Instantiate(controller.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE",
                         "addreward");
                     go.name = "VideoCompleted";
-                    go.gameObject.transform.SetParent(gb.gameObject.transform, false);
+                    go.gameObject.transform.SetParent(controller.gameObject.transform, false);
                 }
                 if (result.ToString() == "Skipped")
                 {
-                    var gd = FindObjectOfType<GameController>();
-                    var go = Instantiate(gd.popup);
+                    var controller = FindObjectOfType<GameController>();
+                    var go = Instantiate(controller.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
                     go.name = "VideoSkipped";
-                    go.gameObject.transform.SetParent(gd.gameObject.transform, false);
+                    go.gameObject.transform.SetParent(controller.gameObject.transform, false);
                 }
                 if (result.ToString() == "Failed")
                 {
-                    var gd = FindObjectOfType<GameController>();
-                    var go = Instantiate(gd.popup);
+                    var controller = FindObjectOfType<GameController>();
+                    var go = Instantiate(controller.popup);
                     go.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!",
                         "CONTINUE", "ok");
                     go.name = "VideoFailure";
-                    go.gameObject.transform.SetParent(gd.gameObject.transform, false);
+                    go.gameObject.transform.SetParent(controller.gameObject.transform, false);
                 }
             }
         });
@@ -252,30 +252,30 @@ public class AllAds : MonoBehaviour
                 // here is ignored.
                 if (adState.Equals("fetched_failed"))
                 {
-                    var gb = FindObjectOfType<GameController>();
-                    var go = Instantiate(gb.popup);
+                    var controller = FindObjectOfType<GameController>();
+                    var go = Instantiate(controller.popup);
                     go.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!",
                         "CONTINUE", "ok");
                     go.name = "VideoFailure";
-                    go.gameObject.transform.SetParent(gb.gameObject.transform, false);
+                    go.gameObject.transform.SetParent(controller.gameObject.transform, false);
                 }
                 if (adState.Equals("incentivized_result_complete"))
                 {
-                    var gb = FindObjectOfType<GameController>();
-                    var go = Instantiate(gb.popup);
+                    var controller = FindObjectOfType<GameController>();
+                    var go = Instantiate(controller.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE",
                         "addreward");
                     go.name = "VideoCompleted";
-                    go.gameObject.transform.SetParent(gb.gameObject.transform, false);
+                    go.gameObject.transform.SetParent(controller.gameObject.transform, false);
                 }
 
                 if (adState.Equals("incentivized_result_incomplete"))
                 {
-                    var gb = FindObjectOfType<GameController>();
-                    var go = Instantiate(gb.popup);
+                    var controller = FindObjectOfType<GameController>();
+                    var go = Instantiate(controller.popup);
                     go.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
                     go.name = "VideoSkipped";
-                    go.gameObject.transform.SetParent(gb.gameObject.transform, false);
+                    go.gameObject.transform.SetParent(controller.gameObject.transform, false);
                 }
             });
             HZIncentivizedAd.setDisplayListener(listener);
@@ -283,12 +283,12 @@ public class AllAds : MonoBehaviour
         else
         {
             // With no ad ready, the player gets an "unavailable" popup instead of a failure popup.
-            var gb = FindObjectOfType<GameController>();
-            var go = Instantiate(gb.popup);
+            var controller = FindObjectOfType<GameController>();
+            var go = Instantiate(controller.popup);
             go.GetComponent<PopUp>().setPopUp("Video Unavailable", "Check your internet connection or Try again later.",
                 "OK", "ok");
             go.name = "VideoNotAvailable";
-            go.gameObject.transform.SetParent(gb.gameObject.transform, false);
+            go.gameObject.transform.SetParent(controller.gameObject.transform, false);
         }
         // Fetches after every attempt, shown or not, so the next rewarded ad starts loading.
         HZIncentivizedAd.fetch();
