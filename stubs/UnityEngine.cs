@@ -141,10 +141,8 @@ namespace UnityEngine
         // One scene is ever loaded here, so nothing is unloaded.
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object FindObjectOfType(Type type) =>
-            Engine.all.Where(g => g.Live).SelectMany(g => g.comps).FirstOrDefault(type.IsInstanceOfType);
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>() where T : Object =>
+            Engine.all.Where(g => g.Live).SelectMany(g => g.comps).OfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
