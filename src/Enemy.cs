@@ -132,7 +132,7 @@ public class Enemy : MonoBehaviour {
 		}
 		if (BackwardCheck) {
 			if (!Enemy_Enim.GetBool ("Run_Back")) {
-				Anim_Check ("Run_Back", false);
+				Anim_Check ("Run_Back", true);
 			}
 			this.gameObject.transform.Translate (Vector3.back * Time.deltaTime * Move_Speed);
 		}
@@ -140,6 +140,8 @@ public class Enemy : MonoBehaviour {
 
 	public void Alert ()
 	{
+		// A hit, the Invoke and waypoint 2 may each call this; only the first starts the fire loop.
+		if (Alert_Check) return;
 		Alert_Check = true;
 		Turn_off_StartAnimations ();
 		this.gameObject.transform.LookAt (Player.transform.position);

@@ -52,6 +52,21 @@ public class LevelTests
         Assert.Equal(50, Play.Find<GamePlayController>().Score);
     }
 
+    [Fact]
+    public void AFirstHitOnAnAlertedEnemyStartsNoSecondFireLoop()
+    {
+        Play.Start();
+        var e = Play.Enemy(1);
+        Play.Enemy(2).ApplyDamage(100);
+        while (!e.Alert_Check) Engine.Run(0.1f);
+        Engine.Run(0.6f);
+        var player = Play.Find<FPSPlayer>();
+        var hp = player.hitPoints;
+        e.ApplyDamage(10);
+        Engine.Run(1);
+        Assert.Equal(hp, player.hitPoints);
+    }
+
     [Theory]
     [InlineData(49f, false)]
     [InlineData(49.5f, true)]
