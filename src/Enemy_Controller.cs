@@ -42,6 +42,7 @@ public class Enemy_Controller : MonoBehaviour
 	public GameObject[] PlayerPos2;
 	GamePlayController GPC;
 	bool GameComplete;
+	IEnumerator Help_Cycle;
 
 	private int Total_Enemies
 	{
@@ -114,7 +115,7 @@ public class Enemy_Controller : MonoBehaviour
 		Player = GameObject.Find ("FPS Player");
 		Cam = GameObject.Find ("Main Camera");
 
-		StartCoroutine (Help_Sounds ());
+		StartCoroutine (Help_Cycle = Help_Sounds ());
 
 	
 	}
@@ -351,7 +352,7 @@ public class Enemy_Controller : MonoBehaviour
 			StartCoroutine (Screen_Active ());
 
 			GameComplete = true;
-			StopCoroutine (Help_Sounds ());
+			StopCoroutine (Help_Cycle);
 
 			gameObject.GetComponent<AudioSource> ().PlayOneShot (WinSound);
 			gameObject.GetComponent<AudioSource> ().PlayOneShot (Clappingsound);
@@ -393,7 +394,7 @@ public class Enemy_Controller : MonoBehaviour
 
 		if (!GameComplete) {
 			
-			StartCoroutine (Help_Sounds ());
+			StartCoroutine (Help_Cycle = Help_Sounds ());
 			
 		}
 
