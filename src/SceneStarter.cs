@@ -63,10 +63,6 @@ public class SceneStarter : MonoBehaviour
         if (!canStart) return;
         if (isSkip)
         {
-            // While skipping, this runs every frame. It fades the image to opaque over destroyTime
-            // and ignores timeScale, so the fade still runs when the game is paused.
-            FadeOutImage.CrossFadeAlpha(1, destroyTime, true);
-
             if (GetComponent<Camera>().fieldOfView != CameraFOVatEnd)
             {
                 // Using deltaTime as t closes a fraction of the remaining gap each frame. At 60
@@ -179,6 +175,9 @@ public class SceneStarter : MonoBehaviour
     public void Skip()
     {
         isSkip = true;
+        // Fades the image to opaque over destroyTime, once, ignoring timeScale so the fade still runs
+        // when the game is paused.
+        FadeOutImage.CrossFadeAlpha(1, destroyTime, true);
         // The destroy delay matches the fade length, so the UI disappears as the fade completes.
         Destroy(_parentObj.gameObject, destroyTime);
     }
